@@ -1110,7 +1110,7 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
         {
             try
             {
-                if (!TechnicianClientConfiguration.SkipVersionVerification)
+                if (DoVerifyServicesAccessibility && !TechnicianClientConfiguration.SkipVersionVerification)
                 {
                     string serviceVersion;
                     using (Configuration configuration = ConfigurationFactory.GetInstance())

@@ -10,6 +10,7 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
         private BrariVan.Application.Framework.WinForms.BrariVanPanel backgroundPanel;
         private System.Windows.Forms.WebBrowser copyrightNoticeWebBrowser;
         private System.Windows.Forms.Panel easterEggPanel;
+        private System.Windows.Forms.LinkLabel endUserLicenseAgreementLink;
 
         /// <summary>
         /// Clean up any resources being used.
@@ -36,6 +37,7 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
             this.backgroundPanel = new BrariVan.Application.Framework.WinForms.BrariVanPanel();
             this.copyrightNoticeWebBrowser = new System.Windows.Forms.WebBrowser();
             this.easterEggPanel = new System.Windows.Forms.Panel();
+            this.endUserLicenseAgreementLink = new System.Windows.Forms.LinkLabel();
             this.SuspendLayout();
             // 
             // backgroundPanel
@@ -74,6 +76,18 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
             this.easterEggPanel.TabIndex = 3;
             this.easterEggPanel.MouseDown += new System.Windows.Forms.MouseEventHandler(this.TechnicianClientAboutBox_MouseDown);
             // 
+            // endUserLicenseAgreementLink
+            // 
+            this.endUserLicenseAgreementLink.AutoSize = true;
+            this.endUserLicenseAgreementLink.BackColor = System.Drawing.Color.Transparent;
+            this.endUserLicenseAgreementLink.Location = new System.Drawing.Point(6, 178);
+            this.endUserLicenseAgreementLink.Name = "endUserLicenseAgreementLink";
+            this.endUserLicenseAgreementLink.Size = new System.Drawing.Size(138, 13);
+            this.endUserLicenseAgreementLink.TabIndex = 4;
+            this.endUserLicenseAgreementLink.TabStop = true;
+            this.endUserLicenseAgreementLink.Text = "End User License Agreement";
+            this.endUserLicenseAgreementLink.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.endUserLicenseAgreementLink_LinkClicked);
+            // 
             // TechnicianClientAboutBox
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
@@ -82,6 +96,7 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
             this.BackgroundImage = global::BrariVan.Application.TechnicianClient.TechnicianClient.Properties.Resources.AboutBoxBackground;
             this.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
             this.ClientSize = new System.Drawing.Size(630, 491);
+            this.Controls.Add(this.endUserLicenseAgreementLink);
             this.Controls.Add(this.easterEggPanel);
             this.Controls.Add(this.copyrightNoticeWebBrowser);
             this.Controls.Add(this.backgroundPanel);
@@ -98,6 +113,7 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
             this.RightToLeftLayout = true;
             this.Text = "About BrariVan! Technician Client";
             this.ResumeLayout(false);
+            this.PerformLayout();
         }
 
         #endregion

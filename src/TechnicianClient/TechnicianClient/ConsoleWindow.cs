@@ -16,6 +16,7 @@ using BrariVan.Utility.Threading;
 using Metadata = BrariVan.Application.Framework.WinForms.Metadata;
 using BrariVan.Core.Localization;
 using DevExpress.XtraNavBar.ViewInfo;
+using License = BrariVan.Core.Licensing.License;
 
 namespace BrariVan.Application.TechnicianClient.TechnicianClient
 {
