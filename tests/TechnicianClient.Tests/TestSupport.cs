@@ -63,6 +63,13 @@ namespace BrariVan.Application.TechnicianClient.Tests
                 Ui.Run(() => ClientReflection.Invoke("InitializeAOM"));
             }
 
+            Ui.Run(() =>
+            {
+                foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToList())
+                {
+                    form.Close();
+                }
+            });
             Data = new ServicesData(Path.Combine(BaseDirectory, "BrariVanServices.Data.xml"));
             ServicesHost.Publish(ServicesNames.Licensing, Licensing);
             ServicesHost.Publish(ServicesNames.Configuration, new ServicesConfiguration(Data));
@@ -70,6 +77,7 @@ namespace BrariVan.Application.TechnicianClient.Tests
             ServicesHost.Publish(ServicesNames.SessionManagement, new ServicesSessionManagement(Data));
             ServicesHost.Publish(ServicesNames.Administration, new ServicesAdministration(Data));
             Licensing.License = license ?? Licenses.Make();
+            TDE.Initialize(Client.LicensedApplicationName);
             Ui.Reset();
             ResetClient();
         }
@@ -284,6 +292,11 @@ namespace BrariVan.Application.TechnicianClient.Tests
         public static object Invoke(string name, params object[] args)
         {
             return typeof(Client).Invoke(name, args);
+        }
+
+        public static T Field<T>(this object instance, string name)
+        {
+            return (T)instance.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(instance);
         }
 
         public static T Get<T>(string name)
