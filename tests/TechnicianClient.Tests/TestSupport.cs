@@ -257,13 +257,17 @@ namespace BrariVan.Application.TechnicianClient.Tests
                 if (form.Modal && form.Visible && _handled.Add(form))
                 {
                     Dialogs.Add(TextOf(form));
-                    if (OnDialog != null)
+                    Action<Form> onDialog = OnDialog;
+                    form.BeginInvoke((MethodInvoker)(() =>
                     {
-                        OnDialog(form);
-                    }
+                        if (onDialog != null)
+                        {
+                            onDialog(form);
+                        }
 
-                    form.DialogResult = Answer;
-                    form.Close();
+                        form.DialogResult = Answer;
+                        form.Close();
+                    }));
                 }
             }
         }

@@ -55,11 +55,6 @@ namespace BrariVan.Application.TechnicianClient.AddIn.Administration
             get { return 1; }
         }
 
-        public override int MenuMetadataId
-        {
-            get { return CaptionMetadataId; }
-        }
-
         protected override Control CreateBrowseControl()
         {
             Panel panel = new Panel { BackColor = SystemColors.Window };

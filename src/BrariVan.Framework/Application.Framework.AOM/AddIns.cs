@@ -85,12 +85,14 @@ namespace BrariVan.Application.Framework.AOM
         }
 
         /// <summary>
-        /// A new navigation bar item with its own explorer.
+        /// A new navigation bar item with its own explorer; its Go menu entry shows the label of
+        /// <see cref="MenuMetadataId"/>, else the caption.
         /// </summary>
         public virtual NavigationBarItem CreateNavigationBarItem()
         {
             NavigationBarItem item = new NavigationBarItem(Name, Caption, Icon);
             item.MenuMetadataId = MenuMetadataId;
+            item.MenuCaption = MenuMetadataId == -1 ? Caption : null;
             item.ContainerControl = CreateContainerControl();
             item.Explorer = new ModuleExplorer(this, item);
             TDE.Explorers.Add(item.Explorer);
