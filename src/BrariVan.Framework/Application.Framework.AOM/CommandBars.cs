@@ -127,6 +127,97 @@ namespace BrariVan.Application.Framework.AOM
     }
 
     /// <summary>
+    /// The items of a command bar by name; adding and removing raise events that the console's builder turns
+    /// into WinForms items.
+    /// </summary>
+    public class CommandBarItemCollection<TItem, TEventArgs> : IEnumerable<TItem>
+        where TItem : CommandBarItem
+        where TEventArgs : EventArgs
+    {
+        private readonly List<TItem> _items = new List<TItem>();
+        private readonly Func<TItem, TEventArgs> _createEventArgs;
+
+        public CommandBarItemCollection(Func<TItem, TEventArgs> createEventArgs)
+        {
+            _createEventArgs = createEventArgs;
+        }
+
+        public event EventHandler<TEventArgs> ItemAdded;
+        public event EventHandler<TEventArgs> ItemRemoved;
+
+        public int Count
+        {
+            get { return _items.Count; }
+        }
+
+        public TItem this[string name]
+        {
+            get { return _items.FirstOrDefault(i => i.Name == name); }
+        }
+
+        public bool ContainsKey(string name)
+        {
+            return this[name] != null;
+        }
+
+        public TItem Add(TItem item)
+        {
+            return Add(item, _createEventArgs(item));
+        }
+
+        protected virtual TItem Add(TItem item, TEventArgs args)
+        {
+            _items.Add(item);
+            if (ItemAdded != null)
+            {
+                ItemAdded(this, args);
+            }
+
+            return item;
+        }
+
+        public bool Remove(string name)
+        {
+            TItem item = this[name];
+            if (item == null)
+            {
+                return false;
+            }
+
+            _items.Remove(item);
+            if (ItemRemoved != null)
+            {
+                ItemRemoved(this, _createEventArgs(item));
+            }
+
+            return true;
+        }
+
+        public IEnumerator<TItem> GetEnumerator()
+        {
+            return _items.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+
+    /// <summary>
+    /// The event data of an added or removed item.
+    /// </summary>
+    public class CommandBarItemEventArgs<TItem> : EventArgs
+    {
+        public CommandBarItemEventArgs(TItem item)
+        {
+            Item = item;
+        }
+
+        public TItem Item { get; private set; }
+    }
+
+    /// <summary>
     /// A WinForms item that shows the state of a command bar item.
     /// </summary>
     public interface ICommandObserver
@@ -224,16 +315,15 @@ namespace BrariVan.Application.Framework.AOM
         }
     }
 
-    public class MenuBarItemEventArgs : EventArgs
+    public class MenuBarItemEventArgs : CommandBarItemEventArgs<MenuBarItem>
     {
         public MenuBarItemEventArgs(MenuBarItem item)
+            : base(item)
         {
-            Item = item;
             Order = -1;
             MetadataId = item.MetadataId;
         }
 
-        public MenuBarItem Item { get; private set; }
         public ItemPosition Position { get; set; }
         public string BeforeItemName { get; set; }
         public string AfterItemName { get; set; }
@@ -247,40 +337,16 @@ namespace BrariVan.Application.Framework.AOM
     }
 
     /// <summary>
-    /// The items of a menu (or of the menu bar); adding and removing raise events that the console's builder
-    /// turns into WinForms items.
+    /// The items of a menu (or of the menu bar).
     /// </summary>
-    public class MenuBarItemCollection : IEnumerable<MenuBarItem>
+    public class MenuBarItemCollection : CommandBarItemCollection<MenuBarItem, MenuBarItemEventArgs>
     {
         private readonly MenuBarItem _owner;
-        private readonly List<MenuBarItem> _items = new List<MenuBarItem>();
 
         public MenuBarItemCollection(MenuBarItem owner)
+            : base(item => new MenuBarItemEventArgs(item))
         {
             _owner = owner;
-        }
-
-        public event EventHandler<MenuBarItemEventArgs> ItemAdded;
-        public event EventHandler<MenuBarItemEventArgs> ItemRemoved;
-
-        public int Count
-        {
-            get { return _items.Count; }
-        }
-
-        public MenuBarItem this[string name]
-        {
-            get { return _items.FirstOrDefault(i => i.Name == name); }
-        }
-
-        public bool ContainsKey(string name)
-        {
-            return this[name] != null;
-        }
-
-        public MenuBarItem Add(MenuBarItem item)
-        {
-            return Add(item, ItemPosition.Last, null, null, -1);
         }
 
         /// <summary>
@@ -289,46 +355,18 @@ namespace BrariVan.Application.Framework.AOM
         /// </summary>
         public MenuBarItem Add(MenuBarItem item, ItemPosition position, string beforeItemName, string afterItemName, int order)
         {
+            MenuBarItemEventArgs args = new MenuBarItemEventArgs(item);
+            args.Position = position;
+            args.BeforeItemName = beforeItemName;
+            args.AfterItemName = afterItemName;
+            args.Order = order;
+            return Add(item, args);
+        }
+
+        protected override MenuBarItem Add(MenuBarItem item, MenuBarItemEventArgs args)
+        {
             item.Parent = _owner;
-            _items.Add(item);
-            if (ItemAdded != null)
-            {
-                MenuBarItemEventArgs args = new MenuBarItemEventArgs(item);
-                args.Position = position;
-                args.BeforeItemName = beforeItemName;
-                args.AfterItemName = afterItemName;
-                args.Order = order;
-                ItemAdded(this, args);
-            }
-
-            return item;
-        }
-
-        public bool Remove(string name)
-        {
-            MenuBarItem item = this[name];
-            if (item == null)
-            {
-                return false;
-            }
-
-            _items.Remove(item);
-            if (ItemRemoved != null)
-            {
-                ItemRemoved(this, new MenuBarItemEventArgs(item));
-            }
-
-            return true;
-        }
-
-        public IEnumerator<MenuBarItem> GetEnumerator()
-        {
-            return _items.GetEnumerator();
-        }
-
-        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
+            return base.Add(item, args);
         }
     }
 
@@ -378,49 +416,19 @@ namespace BrariVan.Application.Framework.AOM
         public Control Control { get; private set; }
     }
 
-    public class ToolBarItemEventArgs : EventArgs
+    public class ToolBarItemEventArgs : CommandBarItemEventArgs<ToolBarItem>
     {
         public ToolBarItemEventArgs(ToolBarItem item)
+            : base(item)
         {
-            Item = item;
         }
-
-        public ToolBarItem Item { get; private set; }
     }
 
-    public class ToolBarItemCollection
+    public class ToolBarItemCollection : CommandBarItemCollection<ToolBarItem, ToolBarItemEventArgs>
     {
-        private readonly List<ToolBarItem> _items = new List<ToolBarItem>();
-
-        public event EventHandler<ToolBarItemEventArgs> ItemAdded;
-        public event EventHandler<ToolBarItemEventArgs> ItemRemoved;
-
-        public ToolBarItem Add(ToolBarItem item)
+        public ToolBarItemCollection()
+            : base(item => new ToolBarItemEventArgs(item))
         {
-            _items.Add(item);
-            if (ItemAdded != null)
-            {
-                ItemAdded(this, new ToolBarItemEventArgs(item));
-            }
-
-            return item;
-        }
-
-        public bool Remove(string name)
-        {
-            ToolBarItem item = _items.FirstOrDefault(i => i.Name == name);
-            if (item == null)
-            {
-                return false;
-            }
-
-            _items.Remove(item);
-            if (ItemRemoved != null)
-            {
-                ItemRemoved(this, new ToolBarItemEventArgs(item));
-            }
-
-            return true;
         }
     }
 
@@ -495,49 +503,19 @@ namespace BrariVan.Application.Framework.AOM
         }
     }
 
-    public class NavigationBarItemEventArgs : EventArgs
+    public class NavigationBarItemEventArgs : CommandBarItemEventArgs<NavigationBarItem>
     {
         public NavigationBarItemEventArgs(NavigationBarItem item)
+            : base(item)
         {
-            Item = item;
         }
-
-        public NavigationBarItem Item { get; private set; }
     }
 
-    public class NavigationBarItemCollection : IEnumerable<NavigationBarItem>
+    public class NavigationBarItemCollection : CommandBarItemCollection<NavigationBarItem, NavigationBarItemEventArgs>
     {
-        private readonly List<NavigationBarItem> _items = new List<NavigationBarItem>();
-
-        public event EventHandler<NavigationBarItemEventArgs> ItemAdded;
-
-        public NavigationBarItem this[string name]
+        public NavigationBarItemCollection()
+            : base(item => new NavigationBarItemEventArgs(item))
         {
-            get { return _items.FirstOrDefault(i => i.Name == name); }
-        }
-
-        public int Count
-        {
-            get { return _items.Count; }
-        }
-
-        public void Add(NavigationBarItem item)
-        {
-            _items.Add(item);
-            if (ItemAdded != null)
-            {
-                ItemAdded(this, new NavigationBarItemEventArgs(item));
-            }
-        }
-
-        public IEnumerator<NavigationBarItem> GetEnumerator()
-        {
-            return _items.GetEnumerator();
-        }
-
-        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
         }
     }
 
@@ -605,14 +583,12 @@ namespace BrariVan.Application.Framework.AOM
         public string Message { get; set; }
     }
 
-    public class StatusBarItemEventArgs : EventArgs
+    public class StatusBarItemEventArgs : CommandBarItemEventArgs<StatusBarItem>
     {
         public StatusBarItemEventArgs(StatusBarItem item)
+            : base(item)
         {
-            Item = item;
         }
-
-        public StatusBarItem Item { get; private set; }
     }
 
     public class StatusMessageEventArgs : EventArgs
@@ -625,19 +601,11 @@ namespace BrariVan.Application.Framework.AOM
         public string Message { get; private set; }
     }
 
-    public class StatusBarItemCollection
+    public class StatusBarItemCollection : CommandBarItemCollection<StatusBarItem, StatusBarItemEventArgs>
     {
-        private readonly List<StatusBarItem> _items = new List<StatusBarItem>();
-
-        public event EventHandler<StatusBarItemEventArgs> ItemAdded;
-
-        public void Add(StatusBarItem item)
+        public StatusBarItemCollection()
+            : base(item => new StatusBarItemEventArgs(item))
         {
-            _items.Add(item);
-            if (ItemAdded != null)
-            {
-                ItemAdded(this, new StatusBarItemEventArgs(item));
-            }
         }
     }
 
@@ -662,9 +630,7 @@ namespace BrariVan.Application.Framework.AOM
 
         public StatusBarItem Add(string name, string caption, string message)
         {
-            StatusBarItem item = new StatusBarItem(name, caption, message);
-            _items.Add(item);
-            return item;
+            return _items.Add(new StatusBarItem(name, caption, message));
         }
 
         /// <summary>
