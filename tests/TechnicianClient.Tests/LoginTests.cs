@@ -170,7 +170,7 @@ namespace BrariVan.Application.TechnicianClient.Tests
         }
 
         [Fact]
-        public void WindowsAccountLink_ShowsOnlyWhenEnabled_AndFollowsTheCurrentWindowsIdentity()
+        public void WindowsAccountLinkAndAutomaticLogin_ShowOnlyWhenEnabled_AndFollowTheCurrentWindowsIdentity()
         {
             LoginDialog dialog = ShowLoginDialog();
             Assert.Equal(String.Empty, Ui.Run(() => dialog.Field<BrariVanLinkLabel>("loginUsingWindowsAccountLinkLabel").Text));
@@ -185,6 +185,10 @@ namespace BrariVan.Application.TechnicianClient.Tests
             // Mono does not implement WindowsIdentity.User, where the Windows account's SID is read.
             Assert.Throws<NotImplementedException>(() => Ui.Run(() => ClientReflection.Invoke("DoWindowsAuthenticatedLogin", null, EventArgs.Empty)));
             Assert.True(Ui.Run(() => dialog.Field<BrariVanLabeledTextBox>("userTextBox").TextBox.Enabled));
+
+            // The automatic login reads the same identity first.
+            Ui.Run(() => dialog.Close());
+            Assert.Throws<NotImplementedException>(() => Ui.Run(() => ClientReflection.Invoke("LoginWithWindowsAuthentication")));
         }
     }
 }
