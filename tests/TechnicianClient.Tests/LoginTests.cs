@@ -11,6 +11,7 @@ using BrariVan.Core.Licensing;
 using BrariVan.Core.ServiceManagement;
 using BrariVan.Core.SessionManagement;
 using BrariVan.Services;
+using Microsoft.Win32;
 using Xunit;
 
 namespace BrariVan.Application.TechnicianClient.Tests
@@ -73,7 +74,7 @@ namespace BrariVan.Application.TechnicianClient.Tests
         }
 
         [Fact]
-        public void RightNameAndPassword_OpensTheConsole_AndHidesTheSplash()
+        public void RightNameAndPassword_OpensTheConsole_HidesTheSplash_AndKeepsTheSignInName()
         {
             Ui.Run(() => ClientReflection.Invoke("ShowBrariVanSplash"));
 
@@ -83,6 +84,10 @@ namespace BrariVan.Application.TechnicianClient.Tests
             Assert.EndsWith(" - John Smith", Ui.Run(() => console.Text));
             Assert.Null(ClientReflection.Get<Form>("_splashForm"));
             Assert.Null(Ui.OpenForm<LoginDialog>());
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey("SOFTWARE\\DORVIMEX Software\\BrariVan!"))
+            {
+                Assert.Equal("jsmith", key.GetValue(ConfigurationConstants.LastSignInRegistryValueName));
+            }
         }
 
         [Fact]

@@ -121,11 +121,9 @@ namespace BrariVan.Application.Framework.AOM
         protected ApplicationCommand(string name)
         {
             Name = name;
-            Enabled = true;
         }
 
         public string Name { get; private set; }
-        public bool Enabled { get; protected set; }
 
         public virtual void ValidateCommandState()
         {

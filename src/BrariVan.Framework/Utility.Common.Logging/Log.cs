@@ -124,13 +124,7 @@ namespace BrariVan.Utility.Common.Logging
         #region Entries
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void Trace(string format, params object[] args) { Write(LoggingLevel.Trace, Assembly.GetCallingAssembly(), null, format, args); }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Info(string format, params object[] args) { Write(LoggingLevel.Info, Assembly.GetCallingAssembly(), null, format, args); }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void Debug(string format, params object[] args) { Write(LoggingLevel.Debug, Assembly.GetCallingAssembly(), null, format, args); }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Warn(string format, params object[] args) { Write(LoggingLevel.Warn, Assembly.GetCallingAssembly(), null, format, args); }
