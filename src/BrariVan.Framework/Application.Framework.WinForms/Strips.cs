@@ -55,11 +55,6 @@ namespace BrariVan.Application.Framework.WinForms
         {
             get { return _metadataIds; }
         }
-
-        public void SetMetadataId(ToolStripItem item, int metadataId)
-        {
-            ToolStripMetadata.SetMetadataId(_metadataIds, item, metadataId);
-        }
     }
 
     /// <summary>
