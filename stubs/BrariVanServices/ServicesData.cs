@@ -17,6 +17,11 @@ namespace BrariVan.Services
     public class TechnicianData
     {
         /// <summary>
+        /// The fixed identifier of the technician, answered as the session's client identifier.
+        /// </summary>
+        public Guid Identifier { get; set; }
+
+        /// <summary>
         /// The login name; empty for a technician who has none.
         /// </summary>
         public string LoginName { get; set; }
@@ -100,6 +105,7 @@ namespace BrariVan.Services
                 XElement preferences = technicianElement.Element("preferences") ?? new XElement("preferences");
                 _technicians.Add(new TechnicianData
                 {
+                    Identifier = new Guid(Text(technicianElement, "id")),
                     LoginName = Text(technicianElement, "login"),
                     Password = Text(technicianElement, "password"),
                     FullName = Text(technicianElement, "fullName"),

@@ -1,9 +1,9 @@
 // Stand-in for the BrariVan! Services (a server): the session management service, which checks a login
-// against the data file and keeps the open sessions in memory. It counts no license seats.
+// against the data file and keeps the open sessions in memory, one per technician under the technician's
+// identifier. It counts no license seats.
 
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using BrariVan.Core.Credential;
 using BrariVan.Core.Security;
 using BrariVan.Core.SessionManagement;
@@ -16,7 +16,7 @@ namespace BrariVan.Services
     public class ServicesSessionManagement : SessionManagementService
     {
         private readonly ServicesData _data;
-        private readonly Dictionary<string, OpenSessionRecord> _sessions = new Dictionary<string, OpenSessionRecord>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<Guid, string> _computerNamesOfOpenSessions = new Dictionary<Guid, string>();
 
         /// <summary>
         /// Creates the service over the stand-in's data.
@@ -35,25 +35,19 @@ namespace BrariVan.Services
         {
             TechnicianData technician = Authenticate(loginInfo);
 
-            lock (_sessions)
+            lock (_computerNamesOfOpenSessions)
             {
-                OpenSessionRecord openSession;
-                if (_sessions.TryGetValue(technician.LoginName, out openSession))
+                string computerName;
+                if (_computerNamesOfOpenSessions.TryGetValue(technician.Identifier, out computerName) && !force)
                 {
-                    if (!force)
-                    {
-                        throw new ClientSessionAlreadyOpenedException(technician.LoginName, openSession.ComputerName);
-                    }
-
-                    _sessions.Remove(technician.LoginName);
+                    throw new ClientSessionAlreadyOpenedException(technician.LoginName, computerName);
                 }
 
-                OpenSessionRecord session = new OpenSessionRecord(Guid.NewGuid(), loginInfo.ComputerName);
-                _sessions[technician.LoginName] = session;
+                _computerNamesOfOpenSessions[technician.Identifier] = loginInfo.ComputerName;
 
                 return new SessionInfo
                 {
-                    ClientIdentifier = session.Id,
+                    ClientIdentifier = technician.Identifier,
                     ClientFullName = technician.FullName,
                     ClientLoginName = technician.LoginName,
                     PrincipalName = technician.LoginName,
@@ -63,17 +57,13 @@ namespace BrariVan.Services
         }
 
         /// <summary>
-        /// Closes the session of that id, if it is open.
+        /// Closes the session of the technician with that identifier, if it is open.
         /// </summary>
         public override void CloseSession(Guid sessionId)
         {
-            lock (_sessions)
+            lock (_computerNamesOfOpenSessions)
             {
-                string loginName = _sessions.Where(s => s.Value.Id == sessionId).Select(s => s.Key).FirstOrDefault();
-                if (loginName != null)
-                {
-                    _sessions.Remove(loginName);
-                }
+                _computerNamesOfOpenSessions.Remove(sessionId);
             }
         }
 
@@ -102,19 +92,6 @@ namespace BrariVan.Services
             }
 
             return technician;
-        }
-
-        private class OpenSessionRecord
-        {
-            public OpenSessionRecord(Guid id, string computerName)
-            {
-                Id = id;
-                ComputerName = computerName;
-            }
-
-            public Guid Id { get; private set; }
-
-            public string ComputerName { get; private set; }
         }
     }
 }

@@ -216,7 +216,7 @@ namespace BrariVan.Application.TechnicianClient.Tests
         {
             LoginTests.Login("Admin", "admin");
             Assert.Equal("Getting Started", Ui.Run(() => Ui.OpenForm<AdministrationWindow>().Text));
-            Assert.Contains("survey", Ui.LastDialog);
+            Assert.StartsWith("BrariVan! Survey\nWould you like to take a short survey", Ui.LastDialog);
 
             TestServices.Start(Licenses.Make(ProductType.Demo));
             LoginTests.Login("Admin", "admin");

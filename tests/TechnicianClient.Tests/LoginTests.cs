@@ -107,14 +107,20 @@ namespace BrariVan.Application.TechnicianClient.Tests
         }
 
         [Fact]
-        public void UserAndPasswordArguments_LogInDirectly()
+        public void UserAndPasswordArguments_LogInDirectly_AsThatUserRatherThanTheLastSignIn()
         {
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey("SOFTWARE\\DORVIMEX Software\\BrariVan!"))
+            {
+                key.SetValue(ConfigurationConstants.LastSignInRegistryValueName, "Admin");
+            }
+
             Ui.Run(() => ClientReflection.Invoke("ProcessCommandLineArguments", (object)new[] { "user=jsmith", "password=tech" }));
+            Ui.Run(() => ClientReflection.Invoke("ProcessRegistrySettings"));
 
             ShowLoginDialog();
             Ui.Wait();
 
-            Assert.NotNull(Ui.OpenForm<ConsoleWindow>());
+            Assert.EndsWith(" - John Smith", Ui.Run(() => Ui.OpenForm<ConsoleWindow>().Text));
         }
 
         [Fact]

@@ -72,6 +72,12 @@ namespace BrariVan.Application.TechnicianClient.Tests
             string settings = File.ReadAllText(BrariVanSettingsProvider.CurrentUserPreferences.FilePath);
             Assert.Contains("navigationBar.NavigationPaneMaxVisibleGroups\">1<", settings);
             Assert.Contains(Path.Combine("TestCache", "Settings", "TechnicianClient."), BrariVanSettingsProvider.CurrentUserPreferences.FilePath);
+
+            // The next start reads the settings file anew.
+            typeof(BrariVanSettingsProvider).GetField("_currentUserPreferences", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            TestServices.Start();
+            console = LoginTests.Login("jsmith", "tech");
+            Assert.Equal(1, Ui.Run(() => console.navigationBar.NavigationPaneMaxVisibleGroups));
         }
 
         [Fact]

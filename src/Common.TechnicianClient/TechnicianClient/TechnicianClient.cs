@@ -842,7 +842,7 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
                         }
                     }
                   
-                    if (lastSignInValue != null)
+                    if (lastSignInValue != null && ValueUtility.IsEmptyOrNullString(_loginId))
                     {
                         _loginId = lastSignInValue.ToString();
                     }

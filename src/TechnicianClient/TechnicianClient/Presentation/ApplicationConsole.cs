@@ -929,7 +929,7 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
                 {
                     string title = AdministrationAddIn.Instance.Localizer.GetLabelLocalized(3742);
                     string text = AdministrationAddIn.Instance.Localizer.GetLabelLocalized(3741);
-                    if (TDE.ShowDialog(title, text, MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.Yes)
+                    if (TDE.ShowDialog(text, title, MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.Yes)
                     {
                         string url = surveyHandler.GetSurveyURL();
                         HelpConfiguration.ShowWebPageInInternetExplorer(url);
