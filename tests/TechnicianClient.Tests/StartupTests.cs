@@ -126,6 +126,11 @@ namespace BrariVan.Application.TechnicianClient.Tests
         [Fact]
         public void LoggingArguments_EnableTheirLevels_LimitedToTheNamedAssemblies()
         {
+            // A log file that may not be written (here a folder stands in its place) does not stop the program.
+            Log.Initialize(new LoggingConfiguration { EnableFileLogging = true, LogDirectory = Path.GetTempPath(), LogFileRootName = "BrariVan-NotWritable" });
+            Directory.CreateDirectory(Log.LogFilePath);
+            Log.Error("Not written");
+
             Log.Initialize(RampComponentConfiguration.GetLoggingConfiguration());
             ClientReflection.Set("ProgramArguments", CommandArguments.Parse(new[] { "logging=info,timing", "assemblies=TechnicianClient" }));
             Environment.SetEnvironmentVariable("TILogging", "debug");

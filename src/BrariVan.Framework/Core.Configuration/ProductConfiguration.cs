@@ -75,7 +75,12 @@ namespace BrariVan.Core.Configuration
                 configuration.LogFileRootName = rootName;
             }
 
-            string levels = ConfigurationManager.AppSettings["LoggingLevels"] ?? "warn";
+            string levels = ConfigurationManager.AppSettings["LoggingLevels"];
+            if (String.IsNullOrWhiteSpace(levels))
+            {
+                levels = "warn";
+            }
+
             foreach (string level in levels.ToLowerInvariant().Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 switch (level.Trim())

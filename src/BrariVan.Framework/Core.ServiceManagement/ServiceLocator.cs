@@ -94,7 +94,7 @@ namespace BrariVan.Core.ServiceManagement
                     properties["port"] = port;
                     properties["bindTo"] = "127.0.0.1";
                     BinaryServerFormatterSinkProvider serverProvider = new BinaryServerFormatterSinkProvider();
-                    serverProvider.TypeFilterLevel = TypeFilterLevel.Full;
+                    serverProvider.TypeFilterLevel = TypeFilterLevel.Low;
                     ChannelServices.RegisterChannel(new TcpChannel(properties, new BinaryClientFormatterSinkProvider(), serverProvider), false);
                 }
 

@@ -186,7 +186,7 @@ namespace BrariVan.Utility.Common.Logging
                     Directory.CreateDirectory(_configuration.LogDirectory);
                     File.AppendAllText(_configuration.LogFilePath, line + Environment.NewLine);
                 }
-                catch (IOException)
+                catch (Exception writeError) when (writeError is IOException || writeError is UnauthorizedAccessException)
                 {
                     // The log never stops the program.
                 }

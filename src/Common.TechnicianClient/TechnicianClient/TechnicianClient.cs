@@ -839,6 +839,7 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
                         if (oldProduct != null)
                         {
                             lastSignInValue = oldProduct.GetValue(ConfigurationConstants.LastSignInRegistryValueName);
+                            oldProduct.Close();
                         }
                     }
                   
@@ -851,6 +852,8 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
                 {
                     Log.Error(ex, "A problem occured while trying to read the last login from the registry.");
                 }
+
+                registry.Close();
             }
         }
 
@@ -1629,6 +1632,7 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
                     registry = Registry.CurrentUser.CreateSubKey("SOFTWARE\\DORVIMEX Software\\BrariVan!");
                 }
                 registry.SetValue(ConfigurationConstants.LastSignInRegistryValueName, _loginId);
+                registry.Close();
             }
             catch (Exception ex)
             {

@@ -48,9 +48,11 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
         /// <param name="e">An object containing data about the event.</param>
         private void TechnicianClientAboutBox_MouseDown(object sender, MouseEventArgs e)
         {
-            TeamPhoto teamPhoto = new TeamPhoto();
-            teamPhoto.StartPosition = FormStartPosition.CenterParent;
-            teamPhoto.ShowDialog();
+            using (TeamPhoto teamPhoto = new TeamPhoto())
+            {
+                teamPhoto.StartPosition = FormStartPosition.CenterParent;
+                teamPhoto.ShowDialog();
+            }
         }
     }
 }

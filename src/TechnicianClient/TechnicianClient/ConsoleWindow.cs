@@ -183,6 +183,7 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
                 case "AuditLocalMachine.OpenInventoryModule":
                 case "ViewDashboard.OpenDashboardModule":
                 case "ViewWorkOrdersInGrid.OpenExperienceModule":
+                case "ViewWorkOrdersInGrid.OpenHelpDeskModule":
                 case "ViewPredefinedReport.OpenReportsModule":
                 case "ViewPredefinedReport.OpenExperienceModule":
                 case "CreateRequestForChange.OpenHelpDeskModule":

@@ -686,6 +686,10 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
             TDE.Editors.EditorAdded -= Editors_EditorAdded;
             TDE.Editors.EditorRemoved -= Editors_EditorRemoved;
             TDE.StatusMessageChanged -= ConsoleBuilder.StatusBar_StatusMessageSet;
+            foreach (IEditor editor in TDE.Editors)
+            {
+                editor.CaptionChanged -= Editor_CaptionChanged;
+            }
 
             ConsoleWindow.FormClosing -= ConsoleWindow_FormClosing;
             ConsoleWindow.FormClosed -= ConsoleWindow_FormClosed;
@@ -892,7 +896,10 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
             Log.Timing(subWatch.Stop(), "Call to console window show invoked");
             subWatch.Start();
 
-            _consoleWindow.navigationBar.MakeNavigationPaneGroupVisible(StartupModule.Name, false);
+            if (StartupModule != null)
+            {
+                _consoleWindow.navigationBar.MakeNavigationPaneGroupVisible(StartupModule.Name, false);
+            }
 
             TechnicianPreferencesConfiguration technicianPreferences = BrariVan.Business.Administration.Administration.ConfigurationManager.GetTechnicianPreferencesConfiguration(TDE.Session.PrincipalName);
 
@@ -980,7 +987,10 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
         private void ConsoleWindow_Activated(object sender, EventArgs e)
         {
             TDE.ActiveApplicationConsole = this;
-            ActiveExplorer.Activate();
+            if (ActiveExplorer != null)
+            {
+                ActiveExplorer.Activate();
+            }
         }
 
         private void TDE_ActiveExplorerChanged(object sender, ExplorerEventArgs e)

@@ -168,7 +168,7 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
 
                 if (item.Parent == null)
                 {
-                    var revItemIndex = GetMenuItemIndex("Go", false);
+                    var revItemIndex = Math.Max(GetMenuItemIndex("Go", false), 0);
 
                     var itemLocation = revItemIndex;
                     if (args.Position == ItemPosition.First)
@@ -186,7 +186,7 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
                         {
                             var afterLocation = GetMenuItemIndex(args.AfterItemName, false);
 
-                            if (afterLocation > 0)
+                            if (afterLocation >= 0)
                             {
                                 itemLocation = afterLocation + 1;
                             }
@@ -194,7 +194,7 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
                         else if (args.BeforeItemName != null && args.BeforeItemName.Trim().Length > 0)
                         {
                             var beforeLoc = GetMenuItemIndex(args.BeforeItemName, false);
-                            if (beforeLoc > 0)
+                            if (beforeLoc >= 0)
                             {
                                 itemLocation = beforeLoc;
                             }
@@ -279,7 +279,7 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
 
             if (controlItem == null)
             {
-                return 0;
+                return -1;
             }
 
             return MainMenuStrip.Items.IndexOf(controlItem);

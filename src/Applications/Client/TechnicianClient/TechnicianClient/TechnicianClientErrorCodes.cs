@@ -24,7 +24,7 @@ namespace BrariVan.Application.Framework.AOM
                     public static readonly TechnicianClientErrorCode InvalidLogin = new TechnicianClientErrorCode("TechnicianConsole.005");
 
                     [DefaultErrorMessage("Unable to complete windows authentication. Technician does not have a user name.")]
-                    public static readonly TechnicianClientErrorCode TechnicianDoesNotHaveUserName = new TechnicianClientErrorCode("TechnicianConsole.TechnicianConsole.006");
+                    public static readonly TechnicianClientErrorCode TechnicianDoesNotHaveUserName = new TechnicianClientErrorCode("TechnicianConsole.006");
 
           }
 }
