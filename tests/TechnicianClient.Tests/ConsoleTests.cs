@@ -16,7 +16,7 @@ using Xunit;
 namespace BrariVan.Application.TechnicianClient.Tests
 {
     /// <summary>
-    /// Console window jobs 15 to 22, 24 and 25, through the console the client opens after a login.
+    /// The console window, through the console the client opens after a login.
     /// </summary>
     public class ConsoleTests
     {

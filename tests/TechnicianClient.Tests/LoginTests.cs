@@ -39,7 +39,7 @@ namespace BrariVan.Application.TechnicianClient.Tests
     }
 
     /// <summary>
-    /// Login jobs 10 to 14 through the real login dialog and the client's login steps.
+    /// Logins through the real login dialog and the client's login steps.
     /// </summary>
     public class LoginTests
     {

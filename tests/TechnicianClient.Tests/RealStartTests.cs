@@ -9,7 +9,7 @@ using Xunit;
 namespace BrariVan.Application.TechnicianClient.Tests
 {
     /// <summary>
-    /// Jobs 1 to 4 and 9 from a real start: the client and the services stand-in as processes, their dialogs
+    /// The start-up from a real start: the client and the services stand-in as processes, their dialogs
     /// closed with xdotool on the display.
     /// </summary>
     public class RealStartTests : IDisposable

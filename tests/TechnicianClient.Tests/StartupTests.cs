@@ -34,7 +34,7 @@ namespace BrariVan.Application.TechnicianClient.Tests
     }
 
     /// <summary>
-    /// Start-up jobs 2, 3 and 5 to 9, through the client's own start-up steps.
+    /// The start-up, through the client's own start-up steps.
     /// </summary>
     public class StartupTests
     {

@@ -12,7 +12,7 @@ using Xunit;
 namespace BrariVan.Application.TechnicianClient.Tests
 {
     /// <summary>
-    /// Jobs 23, 26, 27 and 28: the configuration wizard, the license information dialog, the background
+    /// The configuration wizard, the license information dialog, the background
     /// loader with the user settings, and unhandled exceptions.
     /// </summary>
     public class WizardSettingsAndErrorsTests
