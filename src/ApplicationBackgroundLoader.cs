@@ -118,7 +118,7 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
         {
             Stopwatch totalTime = new Stopwatch();
 
-            BrariVanGlobalSettingsProvider userSettings = BrariVanGlobalSettingsProvider.CurrentGlobalPreferences;
+            BrariVanGlobalSettingsProvider globalSettings = BrariVanGlobalSettingsProvider.CurrentGlobalPreferences;
 
             Log.Timing(totalTime.Stop(), "Loaded global settings");
         }

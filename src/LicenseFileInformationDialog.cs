@@ -32,8 +32,7 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
             // Display the license information to the user.
             License licenseFile = TDE.Licensing.GetLicense();
             StringBuilder tempStringBuilder = new StringBuilder();
-            String licenseInformation = licenseFile.ToString();
-            tempStringBuilder.AppendLine(licenseInformation);
+            tempStringBuilder.AppendLine(licenseFile.ToString());
             this.licenseInformationMemo.Text = tempStringBuilder.ToString();
         }
 

@@ -13,8 +13,8 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
             string[] messages =
             {
                 AuthenticatingMessage, LoadingMessage,
-                InvalidLoginTitle, InvalidLoginErrorgMessage,
-                AlreadyLoggedInTitle, AlreadyLoggedIngMessage,
+                InvalidLoginTitle, InvalidLoginErrorMessage,
+                AlreadyLoggedInTitle, AlreadyLoggedInMessage,
                 InvalidLicenseFileTitle,
                 ExceededConcurrentLicensesMessage, ExceededConcurrentLicensesTitle,
                 ExceededNamedLicensesMessage, ExceededNamedLicensesTitle,

@@ -63,9 +63,9 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
         private static string _loadingMessage = null;
 
         private static string _invalidLoginTitle = null;
-        private static string _invalidLoginErrorgMessage = null;
+        private static string _invalidLoginErrorMessage = null;
         private static string _alreadyLoggedInTitle = null;
-        private static string _alreadyLoggedIngMessage = null;
+        private static string _alreadyLoggedInMessage = null;
         private static string _invalidLicenseFileTitle = null;
 
         private static string _exceededConcurrentLicensesMessage = null;
@@ -443,21 +443,21 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
             }
         }
 
-        private static string InvalidLoginErrorgMessage
+        private static string InvalidLoginErrorMessage
         {
             get
             {
-                if (_invalidLoginErrorgMessage == null)
+                if (_invalidLoginErrorMessage == null)
                 {
-                    _invalidLoginErrorgMessage = Localization.GetDefaultLocalizer().GetLabelLocalized(InvalidLoginMessageMetadataId);
+                    _invalidLoginErrorMessage = Localization.GetDefaultLocalizer().GetLabelLocalized(InvalidLoginMessageMetadataId);
 
-                    if (_invalidLoginErrorgMessage.Contains("Undefined"))
+                    if (_invalidLoginErrorMessage.Contains("Undefined"))
                     {
-                        _invalidLoginErrorgMessage = "*Invalid login information specified.";
+                        _invalidLoginErrorMessage = "*Invalid login information specified.";
                     }
                 }
 
-                return _invalidLoginErrorgMessage;
+                return _invalidLoginErrorMessage;
             }
         }
 
@@ -479,21 +479,21 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
             }
         }
 
-        private static string AlreadyLoggedIngMessage
+        private static string AlreadyLoggedInMessage
         {
             get
             {
-                if (_alreadyLoggedIngMessage == null)
+                if (_alreadyLoggedInMessage == null)
                 {
-                    _alreadyLoggedIngMessage = Localization.GetDefaultLocalizer().GetLabelLocalized(AlreadyLoggedInMessageMetadataId);
+                    _alreadyLoggedInMessage = Localization.GetDefaultLocalizer().GetLabelLocalized(AlreadyLoggedInMessageMetadataId);
 
-                    if (_alreadyLoggedIngMessage.Contains("Undefined"))
+                    if (_alreadyLoggedInMessage.Contains("Undefined"))
                     {
-                        _alreadyLoggedIngMessage = "*User '{0}' is logged in on computer '{1}'. Would you like to close the user session?";
+                        _alreadyLoggedInMessage = "*User '{0}' is logged in on computer '{1}'. Would you like to close the user session?";
                     }
                 }
 
-                return _alreadyLoggedIngMessage;
+                return _alreadyLoggedInMessage;
             }
         }
 
@@ -1361,8 +1361,7 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
                         windowsUser = String.Format("{0}\\{1}", domain, windowsUserName);
                     }
 
-                    bool areCrendtialsValid = AreWindowsPassThroughCredentialsValid(domain, windowsUserName, password);
-                    if (areCrendtialsValid)
+                    if (AreWindowsPassThroughCredentialsValid(domain, windowsUserName, password))
                     {
                         result = true;
 
@@ -1532,7 +1531,7 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
                 {
                     if (!isTrustedAuthentication)
                     {
-                        ShowLoginErrorMessage(InvalidLoginErrorgMessage, InvalidLoginTitle);
+                        ShowLoginErrorMessage(InvalidLoginErrorMessage, InvalidLoginTitle);
                     }
                     _enteredInvalidLoginInformation = true;
                     return false;
@@ -1546,7 +1545,7 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
             {
                 if (ex.ErrorCode == SessionManagementErrorCode.InvalidLoginInformation)
                 {
-                    ShowLoginErrorMessage(InvalidLoginErrorgMessage, InvalidLoginTitle);
+                    ShowLoginErrorMessage(InvalidLoginErrorMessage, InvalidLoginTitle);
                     _enteredInvalidLoginInformation = true;
                     return false;
                 }
@@ -1600,7 +1599,7 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
             }
             catch (ClientSessionAlreadyOpenedException ex)
             {
-                string question = String.Format(AlreadyLoggedIngMessage, _loginId, ex.ComputerName);
+                string question = String.Format(AlreadyLoggedInMessage, _loginId, ex.ComputerName);
 
                 DialogResult result = TDE.ShowDialog(question, AlreadyLoggedInTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (_loginDialog != null)
@@ -1726,7 +1725,7 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
         {
             HideBrariVanSplash();
 
-            TechnicianClientException innerException = new TechnicianClientException(args.Exception, TechnicianClientErrorCode.ThreadingExceptionError, args.Exception.Message);
+            TechnicianClientException wrappedException = new TechnicianClientException(args.Exception, TechnicianClientErrorCode.ThreadingExceptionError, args.Exception.Message);
             TDE.ShowErrorDialog(args.Exception);
 
             if (TDE.IsExiting || !TDE.IsRunning)
