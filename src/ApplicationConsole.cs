@@ -160,8 +160,6 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
 
                         foreach (SecurableOperation securableOp in role.OperationsPermissions.Keys)
                         {
-                            SecurableOperationPermission unused = role.OperationsPermissions[securableOp];
-
                             StringBuilder opPermissionStr = new StringBuilder();
                             string domainName = securableOp.Domain;
 
@@ -188,10 +186,10 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
 
                         foreach (SecurableData securableData in role.DataPermissions.Keys)
                         {
-                            SecurableDataPermission opPermission = role.DataPermissions[securableData];
+                            SecurableDataPermission dataPermission = role.DataPermissions[securableData];
 
                             result.Append("        ").Append(securableData.Field).Append(RoleDomainNameSeparator).Append(securableData.Name);
-                            result.Append(" [").Append(opPermission.ToString()).AppendLine("]");
+                            result.Append(" [").Append(dataPermission.ToString()).AppendLine("]");
                         }
                     }
                     _userRolesInfo = result.ToString();
@@ -326,10 +324,8 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
                     result.Append("    ").AppendLine(TDE.Session.ClientFullName);
                     result.AppendLine(UserRolesInfo);
 
-                    string serviceInfo ="";
-
                     result.AppendLine("Configuration Service:");
-                    result.AppendLine(serviceInfo);
+                    result.AppendLine();
                     
                     result.Append("Configuration Cache Path: ");
                     DirectoryInfo cacheDirectoryInfo = TDE.ProductDeploymentValues.ClientDataCacheDirectory;

@@ -168,9 +168,7 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
 
                 if (item.Parent == null)
                 {
-                    var revItemIndex = Math.Max(GetMenuItemIndex("Go", false), 0);
-
-                    var itemLocation = revItemIndex;
+                    var itemLocation = Math.Max(GetMenuItemIndex("Go", false), 0);
                     if (args.Position == ItemPosition.First)
                     {
                         itemLocation = 0;
@@ -245,9 +243,9 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
                             {
                                 if (parentItem.DropDownItems.ContainsKey(args.BeforeItemName))
                                 {
-                                    var afterItem = parentItem.DropDownItems[args.BeforeItemName];
-                                    var afterIndex = parentItem.DropDownItems.IndexOf(afterItem);
-                                    parentItem.DropDownItems.Insert(afterIndex, menuItem);
+                                    var beforeItem = parentItem.DropDownItems[args.BeforeItemName];
+                                    var beforeIndex = parentItem.DropDownItems.IndexOf(beforeItem);
+                                    parentItem.DropDownItems.Insert(beforeIndex, menuItem);
                                 }
                                 else
                                 {
@@ -369,10 +367,10 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
         public void StatusBar_ItemAdded(object sender, StatusBarItemEventArgs args)
         {
             var item = args.Item;
-            var record = new BrariVanToolStripStatusLabel();
-            record.Name = item.Name;
-            record.Text = item.Message;
-            StatusStrip.Items.Add(record);
+            var statusLabel = new BrariVanToolStripStatusLabel();
+            statusLabel.Name = item.Name;
+            statusLabel.Text = item.Message;
+            StatusStrip.Items.Add(statusLabel);
         }
 
         public void StatusBar_StatusMessageSet(object sender, StatusMessageEventArgs e)

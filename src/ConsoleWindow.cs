@@ -165,8 +165,6 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
 
         IGuidedStepHost IGuidedStepHost.UnregisterStepHandlers(GuidedStep guidedStep)
         {
-            IGuidedStepHost theHost = null;
-
             switch (guidedStep.FullName)
             {
                 case "CreateTechnician.OpenHelpDeskModule":
@@ -203,7 +201,7 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
                     break;
             }
 
-            return theHost;
+            return null;
         }
 
         private void TDE_ActiveExplorerChanged(object sender, ExplorerEventArgs e)
@@ -345,14 +343,12 @@ namespace BrariVan.Application.TechnicianClient.TechnicianClient
 
         private IGuidedStepHost GetModuleNavigationBar(string moduleName)
         {
-            var explorer = TDE.ActiveExplorer as IExplorer;
+            var explorer = TDE.ActiveExplorer;
 
             MainNavigationBar navigationBar = (MainNavigationBar)explorer.CommandBars[CommandBarName.NavigationBar];
 
             Control navBarControl = navigationBar.Items[moduleName].ContainerControl;
-            IGuidedStepHost host = navBarControl as IGuidedStepHost;
-
-            return host;
+            return navBarControl as IGuidedStepHost;
         }
 
         private string GetModuleName(string guidedStepFullName)
